@@ -70,9 +70,9 @@ public class PlayerController : MonoBehaviour {
 				spriteCom.enabled = false;
 				Vector3 eulers = rotation.eulerAngles;
 
-				// Truncates the Euler z angle to pick a facing frame. If the angle does not land
-				// exactly on 0, 90, 180 or 270, the current renderer is re-enabled unchanged.
-				switch((int)eulers.z) {
+				// Rounds the Euler z angle to whole degrees in [0, 360) to pick a facing frame, as
+				// float error can leave it just off 0, 90, 180 or 270.
+				switch(Mathf.RoundToInt(eulers.z) % 360) {
 				case 0: spriteCom = rotFrames[0]; break;
 				case 90: spriteCom = rotFrames[1]; break;
 				case 180: spriteCom = rotFrames[2]; break;
