@@ -17,9 +17,8 @@ public class FloorTile : MonoBehaviour {
 
 	void Awake() {
 		if (spriteCom != null && spriteOptions.Count > 1) {
-			// Picks a random variant; Random.value can be 1, so the index is not clamped in that
-			// case.
-			spriteCom.sprite = spriteOptions[(int)(Random.value * spriteOptions.Count)];
+			// Picks a random variant; the int Random.Range leaves its upper end out.
+			spriteCom.sprite = spriteOptions[Random.Range(0, spriteOptions.Count)];
 		}
 	}
 
