@@ -1,5 +1,5 @@
-// The host's part, which the Unity editor and player did: builds TitleScene and GameScene in
-// code, as their scene files and prefabs did, and plays them from typed commands, one a line.
+// The host's part: builds TitleScene and GameScene in code, as their scene files and prefabs did,
+// and plays them from typed commands, one a line.
 using System;
 using System.Linq;
 using System.Text;
@@ -40,8 +40,7 @@ public static class Example {
 		Engine.scenes["GameScene"] = BuildGame;
 	}
 
-	// Presses a button or key for one frame and lets half a second run, or waits N seconds;
-	// returns what the screen then shows.
+	// Returns what the screen shows after the command.
 	public static string Run(string command) {
 		string[] words = command.Split(' ', StringSplitOptions.RemoveEmptyEntries);
 		float seconds = .5f;
@@ -118,7 +117,7 @@ public static class Example {
 
 	static void BuildTitle() {
 		Make("GameController", Vector3.zero, "GameController").AddComponent<GameController>();
-		Label("Title", "Hide and seek in the snow: fire to play, escape to quit");
+		Label("Title", "Fire to play, escape to quit");
 	}
 
 	static void BuildGame() {
@@ -142,10 +141,10 @@ public static class Example {
 		}
 
 		RoundController round = Make("RoundController", Vector3.zero, "RoundController").AddComponent<RoundController>();
-		round.hideInstructions = Hidden(Label("HideInstructions", "Player one, hide: fire, then turn and step with the arrows for 90 seconds"));
-		round.seekInstructions = Hidden(Label("SeekInstructions", "Player two, seek: fire, then find player one in 90 seconds"));
-		round.caughtResults = Hidden(Label("CaughtResults", "Caught! Player two wins. Fire for the title"));
-		round.escapedResults = Hidden(Label("EscapedResults", "Escaped! Player one wins. Fire for the title"));
+		round.hideInstructions = Hidden(Label("HideInstructions", "Player one hides: fire, then arrows, 90 s"));
+		round.seekInstructions = Hidden(Label("SeekInstructions", "Player two seeks: fire, then arrows, 90 s"));
+		round.caughtResults = Hidden(Label("CaughtResults", "Caught! Fire for the title"));
+		round.escapedResults = Hidden(Label("EscapedResults", "Escaped! Fire for the title"));
 		round.timerUI = Label("Timer", "", false).GetComponent<Text>();
 		round.playerOne = Player("PlayerOne", new Vector3(1, 2));
 		round.playerTwo = Player("PlayerTwo", new Vector3(3, 0));

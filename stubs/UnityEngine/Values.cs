@@ -48,7 +48,11 @@ namespace UnityEngine {
 			}
 		}
 
-		static float Degrees(float radians) { return (radians * 180 / MathF.PI % 360 + 360) % 360; }
+		static float Degrees(float radians) {
+			float degrees = radians * 180 / MathF.PI;
+			// Only a negative angle is moved up, which keeps the float error of the others.
+			return degrees < 0 ? (degrees + 360) % 360 : degrees;
+		}
 	}
 
 	public static class Mathf {
