@@ -64,7 +64,7 @@ namespace UnityEngine {
 		public void SetActive(bool value) { activeSelf = value; }
 
 		public T[] GetComponents<T>() where T : Component { return components.OfType<T>().ToArray(); }
-		public T GetComponent<T>() where T : Component { return GetComponents<T>().FirstOrDefault(); }
+		public T GetComponent<T>() where T : Component { return components.OfType<T>().FirstOrDefault(); }
 
 		public T AddComponent<T>() where T : Component, new() {
 			T com = new T { gameObject = this };
