@@ -62,10 +62,10 @@ public class PlayerController : MonoBehaviour {
 		} else if (myMoveState == MoveState.stopped) {
 			// A horizontal press turns the player 90 degrees in place instead of moving them.
 			if (Input.GetButtonDown("Horizontal")) {
-				float angleSign = Input.GetAxisRaw("Horizontal") > 0 ? 90 : -90;
+				float turnAngle = Input.GetAxisRaw("Horizontal") > 0 ? 90 : -90;
 				// Rotates about the negated forward axis so a positive horizontal input turns
 				// clockwise on screen.
-				rotation *= Quaternion.AngleAxis(angleSign, transform.forward * -1);
+				rotation *= Quaternion.AngleAxis(turnAngle, transform.forward * -1);
 
 				spriteCom.enabled = false;
 				Vector3 eulers = rotation.eulerAngles;
